@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace Game
+{
+    public class CameraMouse : MonoBehaviour
+    {
+        [SerializeField] private GameObject camTarget;
+        [SerializeField] private float maxDistance = 2f;
+        private Camera _camera;
+        private Vector2 _startPos;
+        
+        void Start()
+        {
+            _camera = Camera.main;
+            _startPos = camTarget.transform.position;
+        }
+        /// <summary>
+        /// The target always sits exactly maxDistance from its start, towards the cursor. The
+        /// direction is measured from the target's current position.
+        /// </summary>
+        void Update()
+        {
+            Vector2 direction2 = _camera.ScreenToWorldPoint(Input.mousePosition) - camTarget.transform.position;
+            camTarget.transform.position = _startPos + direction2.normalized * (maxDistance);
+        }
+    }
+}
