@@ -17,11 +17,11 @@ namespace Game
         }
         /// <summary>
         /// The target always sits exactly maxDistance from its start, towards the cursor. The
-        /// direction is measured from the target's current position.
+        /// direction is measured from the start.
         /// </summary>
         void Update()
         {
-            Vector2 direction2 = _camera.ScreenToWorldPoint(Input.mousePosition) - camTarget.transform.position;
+            Vector2 direction2 = (Vector2)_camera.ScreenToWorldPoint(Input.mousePosition) - _startPos;
             camTarget.transform.position = _startPos + direction2.normalized * (maxDistance);
         }
     }

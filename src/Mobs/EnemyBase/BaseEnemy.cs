@@ -213,33 +213,33 @@ namespace Mobs.EnemyBase
         }
 
         /// <summary>
-        /// Compares signed x and y, not their sizes. (3,1) gives (1,0), (2,-5) gives (1,0), (-1,-3)
-        /// gives (0,-1). (2,2) and (0,0) give zero.
+        /// One step along the larger axis; a tie steps along x. (3,1) gives (1,0), (1,-3) gives
+        /// (0,-1), (-2,5) gives (0,1). (0,0) gives zero.
         /// </summary>
         private Vector3 RoundVector(Vector3 vec)
         {
-            if (vec.x > vec.y && vec.x > 0)
+            if (vec.x >= Mathf.Abs(vec.y) && vec.x > 0)
             {
                 vec.y = 0;
                 vec.x = 1;
                 return vec;
             }
 
-            if (vec.x < vec.y && vec.x > 0)
+            if (vec.y > Mathf.Abs(vec.x))
             {
                 vec.y = 1;
                 vec.x = 0;
                 return vec;
             }
 
-            if (vec.x < vec.y && vec.x < 0)
+            if (-vec.x >= Mathf.Abs(vec.y) && vec.x < 0)
             {
                 vec.y = 0;
                 vec.x = -1;
                 return vec;
             }
 
-            if (vec.x > vec.y && vec.x < 0)
+            if (-vec.y > Mathf.Abs(vec.x))
             {
                 vec.y = -1;
                 vec.x = 0;
