@@ -16,8 +16,6 @@ public static class Commands
 {
     public const float FrameTime = 1 / 60f;
 
-    public static string Scene = "";
-
     private static readonly Dictionary<string, KeyCode> Keys = new()
     {
         ["w"] = KeyCode.W, ["a"] = KeyCode.A, ["s"] = KeyCode.S, ["d"] = KeyCode.D, ["space"] = KeyCode.Space
@@ -86,7 +84,7 @@ public static class Commands
     /// </summary>
     private static void PlayAttackClips()
     {
-        if (Scene != "Game") return;
+        if (Scenes.Current != "Game") return;
         var playing = Scenes.AttackPoints.Where(p => p.activeInHierarchy && p.GetComponent<Animator>().GetBool("Attack")).Select(p => p.GetComponent<Collider2D>()).ToList();
         Scenes.AttackPoints.ForEach(p => p.GetComponent<Animator>().SetBool("Attack", false));
         if (playing.Count == 0) return;
@@ -98,7 +96,7 @@ public static class Commands
     public static string Status()
     {
         var music = Object.FindObjectOfType<MusicManager>()?.GetComponent<AudioSource>();
-        var status = $"scene {Scene}";
+        var status = $"scene {Scenes.Current}";
         if (music != null)
         {
             status += $" | music {music.clip?.name ?? "-"} vol {music.volume:0.00} muffle {(music.GetComponent<AudioLowPassFilter>().enabled ? "on" : "off")}";

@@ -10,7 +10,6 @@ using Object = UnityEngine.Object;
 Scenes.Register();
 SceneManager.sceneLoaded += (scene, _) =>
 {
-    Commands.Scene = scene.name;
     if (scene.name != "Game") return;
 
     var waves = Object.FindObjectOfType<WaveModeManager>();

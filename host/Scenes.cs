@@ -12,6 +12,7 @@ using Mobs.EnemyBase;
 using Player;
 using Systems;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Scenes
@@ -23,10 +24,13 @@ public static class Scenes
     /// </summary>
     public static List<GameObject> AttackPoints { get; private set; }
 
+    public static string Current { get; private set; }
+
     public static void Register()
     {
         Engine.RegisterScene("Menu", Menu);
         Engine.RegisterScene("Game", Game);
+        SceneManager.sceneLoaded += (scene, _) => Current = scene.name;
     }
 
     private static void Menu()
