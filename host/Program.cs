@@ -17,13 +17,7 @@ SceneManager.sceneLoaded += (scene, _) =>
     waves.WaveStartingIn += (_, seconds) => Console.WriteLine($"[event] wave {waves.currentWave + 1} starting in {seconds}");
     waves.WaveStarted += (_, _) => Console.WriteLine($"[event] wave {waves.currentWave + 1} started");
     dice.DiceRollEnd += (_, _) => Console.WriteLine($"[event] dice roll ended on {dice.currentNum}");
-    // WaveModeManager raises GameFinish again on every frame after the last wave; it is shown once.
-    var finished = false;
-    waves.GameFinish += (_, _) =>
-    {
-        if (!finished) Console.WriteLine("[event] game finished");
-        finished = true;
-    };
+    waves.GameFinish += (_, _) => Console.WriteLine("[event] game finished");
     Object.FindObjectOfType<PlayerMovement>().GetComponent<Damagable>().OnDeath += (_, _) => Console.WriteLine("[event] the player died");
 };
 SceneManager.LoadScene("Menu");

@@ -86,7 +86,9 @@ public class FlowTests : GameTest
             Run("wait 0.5");
         }
         Assert.Equal(new[] { 3, 2, 1, 0 }, counts.Skip(3).Take(4));
-        Assert.True(finishes > 0);
+        Run("wait 0.5");
+        Assert.Equal(1, finishes);
+        Assert.Equal(3, waves.currentWave);
         Assert.Equal(0, Time.timeScale);
     }
 

@@ -115,7 +115,7 @@ namespace Game
         }
 
         /// <summary>
-        /// currentWave is advanced before the bounds check. Reaching waves.Count ends the game.
+        /// currentWave is advanced before the bounds check. Reaching waves.Count ends the game, once.
         /// </summary>
         private void Update()
         {
@@ -130,6 +130,7 @@ namespace Game
                 else
                 {
                     OnGameFinish();
+                    _canSpawnNewWave = false;
                 }
             }
         }
