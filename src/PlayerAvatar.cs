@@ -34,7 +34,7 @@ public class PlayerAvatar : MonoBehaviour
         // Positive x scale faces right; only a negative one is flipped, zero stays.
         if (System.Math.Sign(scale.x) == -1)
         { 
-            transform.localScale = new Vector3(-scale.x, scale.y);
+            transform.localScale = new Vector3(-scale.x, scale.y, scale.z);
         }
     }
 
@@ -44,7 +44,7 @@ public class PlayerAvatar : MonoBehaviour
         Dash();
         if (System.Math.Sign(scale.x) == 1)
         {
-            transform.localScale = new Vector3(-scale.x, scale.y);
+            transform.localScale = new Vector3(-scale.x, scale.y, scale.z);
         }
     }
 }

@@ -109,8 +109,8 @@ namespace Game
         private int GenerateRandom()
         {
             rollingImage.gameObject.SetActive(true);
-            // The float result is truncated to an int and used to index diceSprites.
-            var rand = (int)UnityEngine.Random.Range(1f, 7f);
+            // A face from 1 to 6; the int Range leaves out its upper bound.
+            var rand = UnityEngine.Random.Range(1, 7);
             currentNum = rand;
             Sprite randomSprite = diceSprites[currentNum-1];
             diceUISprite.sprite = randomSprite;

@@ -49,7 +49,7 @@ namespace Mobs.EnemyBase
         private PlaySound playSound;
         /// <summary>
         /// Next direction choice, 1 to 5: up, right, down, left, or towards the player. It is drawn
-        /// a turn ahead so SetPreviewPoint can show it.
+        /// a turn ahead so SetPreviewPoint can show it; without randomizedMovement it stays 5.
         /// </summary>
         private int random;
 
@@ -64,7 +64,7 @@ namespace Mobs.EnemyBase
         {
             player = FindObjectOfType<PlayerMovement>();
             gameManager = FindObjectOfType<GameManager>();
-            random = UnityEngine.Random.Range(1,6);
+            random = randomizedMovement ? UnityEngine.Random.Range(1,6) : 5;
         }
         
         private void Update()
