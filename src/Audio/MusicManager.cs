@@ -63,7 +63,7 @@ namespace Audio
         /// <summary>
         /// The muffle is cleared on every load and turned on again when that scene's player dies.
         /// </summary>
-        private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             _muffleEffect.enabled = false;
             

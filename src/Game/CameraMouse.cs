@@ -21,8 +21,8 @@ namespace Game
         /// </summary>
         void Update()
         {
-            Vector2 direction2 = (Vector2)_camera.ScreenToWorldPoint(Input.mousePosition) - _startPos;
-            camTarget.transform.position = _startPos + direction2.normalized * (maxDistance);
+            Vector2 direction = (Vector2)_camera.ScreenToWorldPoint(Input.mousePosition) - _startPos;
+            camTarget.transform.position = _startPos + direction.normalized * (maxDistance);
         }
     }
 }

@@ -85,7 +85,7 @@ namespace Game
         /// </summary>
         IEnumerator SpawnWave()
         {
-            OnOnWaveStarted();
+            OnWaveStarted();
             Wave wave = waves[currentWave];
             
             for (int i = 0; i < wave.EnemyCount; i++)
@@ -105,13 +105,13 @@ namespace Game
         /// </summary>
         private SpawnPoint FindSpawnPoint()
         {
-            SpawnPoint c = _spawnPoints[UnityEngine.Random.Range(0, _spawnPoints.Count)];
-            while (Vector2.Distance(c.transform.position, _playerAttack.transform.position) < minDistanceToPlayerToSpawn)
+            SpawnPoint spawnPoint = _spawnPoints[UnityEngine.Random.Range(0, _spawnPoints.Count)];
+            while (Vector2.Distance(spawnPoint.transform.position, _playerAttack.transform.position) < minDistanceToPlayerToSpawn)
             {
-                c = _spawnPoints[UnityEngine.Random.Range(0, _spawnPoints.Count)];
+                spawnPoint = _spawnPoints[UnityEngine.Random.Range(0, _spawnPoints.Count)];
             }
 
-            return c;
+            return spawnPoint;
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace Game
             }
         }
         
-        protected virtual void OnOnWaveStarted()
+        protected virtual void OnWaveStarted()
         {
             WaveStarted?.Invoke(this, EventArgs.Empty);
         }
