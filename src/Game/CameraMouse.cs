@@ -22,7 +22,7 @@ namespace Game
         void Update()
         {
             Vector2 direction = (Vector2)_camera.ScreenToWorldPoint(Input.mousePosition) - _startPos;
-            camTarget.transform.position = _startPos + direction.normalized * (maxDistance);
+            camTarget.transform.position = _startPos + direction.normalized * maxDistance;
         }
     }
 }

@@ -112,8 +112,7 @@ namespace Game
             // A face from 1 to 6; the int Range leaves out its upper bound.
             var rand = UnityEngine.Random.Range(1, 7);
             currentNum = rand;
-            Sprite randomSprite = diceSprites[currentNum-1];
-            diceUISprite.sprite = randomSprite;
+            diceUISprite.sprite = diceSprites[currentNum-1];
             
             // The two rolling sprites alternate on every draw.
             if (rollCheck)

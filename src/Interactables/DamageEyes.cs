@@ -11,7 +11,7 @@ namespace Interactables
         private void OnTriggerEnter2D(Collider2D collision)
         {
             print(collision.gameObject.name);
-            if ((collision.gameObject.CompareTag("Player") || collision.gameObject.CompareTag("Enemy")))
+            if (collision.gameObject.CompareTag("Player") || collision.gameObject.CompareTag("Enemy"))
             {
                 collision.GetComponent<Damagable>().Damage(2000);
             }

@@ -86,8 +86,7 @@ namespace Player
                 }
             }
             
-            SpecialPlayerAttackPoints spae = specialPlayerAttackPoints[_diceManager.currentNum-1];
-            foreach (var at in spae)
+            foreach (var at in specialPlayerAttackPoints[_diceManager.currentNum-1])
             {
                 ((GameObject)at).SetActive(true);
                 EnableEyeStartAnim(false);
