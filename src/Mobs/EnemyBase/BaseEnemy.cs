@@ -205,7 +205,7 @@ namespace Mobs.EnemyBase
             Vector3 direction = player.transform.position - transform.position;
             if (!Physics2D.OverlapCircle(transform.position + RoundVector(direction), 0.3f, whatStopsMovement))
             {
-                if (direction.magnitude > 1.0 || direction.magnitude < -1.0)
+                if (direction.magnitude > 1.0)
                 {
                     transform.position += RoundVector(direction);
                 }
