@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Security.Cryptography;
 using Graphics.SpriteSheets;
 using UnityEngine;
 using UnityEngine.UI;
